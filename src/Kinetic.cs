@@ -1,0 +1,78 @@
+using Tickblaze.Core.Enums;
+using Tickblaze.Scripts.Api.Attributes;
+using Tickblaze.Scripts.Api.Bases;
+using Tickblaze.Scripts.Api.Interfaces;
+using Tickblaze.Scripts.Api.Models;
+using Tickblaze.Scripts.Indicators;
+
+namespace MyIndicators;
+
+public class Kinetic : Indicator
+{
+    [Parameter("Source")]
+    public ISeries<double> Source { get; set; }
+
+    [Parameter("ATR Period")]
+    [NumericRange(1, int.MaxValue)]
+    public int AtrPeriod { get; set; } = 15;
+
+    [Parameter("ATR Multiplier")]
+    [NumericRange(1, double.MaxValue)]
+    public double ATRMultiplier { get; set; } = 1.0;
+
+    [Plot("Result")]
+    public PlotSeries Result { get; set; } = new(Color.Black);
+
+    private AverageTrueRange AvgTrRng;
+
+    public Kinetic()
+    {
+        Name = "Kinetic";
+        ShortName = "Kinetic";
+        IsOverlay = true;
+    }
+
+    protected override void Initialize()
+    {
+        var maType = MovingAverageType.Simple;
+        AvgTrRng = new AverageTrueRange(AtrPeriod, maType);
+    }
+
+    protected override void Calculate(int index)
+    {
+        var value = Bars.Close[index];
+        // Defaults to the close, so a close exactly equal to the last stop sets the stop to that
+        // close.
+        var newAtr = Bars.Close[index];
+
+        // The first AtrPeriod bars seed the stop with the close, which gives index - 1 a value
+        // from the first calculated bar on.
+        if (index < AtrPeriod)
+            Result[index] = value;
+        else
+        {
+            var atrMult = AvgTrRng[index] *  ATRMultiplier;
+            var higherClose = Bars.Close[index];
+            var lowerClose = Bars.Close[index - 1];
+            var lastStopValue = Result[index - 1];
+            
+            // The stop only ratchets while the current and previous closes stay on the same side
+            // of it. A cross resets it one ATR multiple away from the close, e.g. close 100, ATR
+            // 2, multiplier 1.5 gives 97 or 103.
+            if (higherClose > lastStopValue && lowerClose > lastStopValue)
+                // Both recent closes are above the previous stop: ratchet it up
+                newAtr = Math.Max(lastStopValue, higherClose - atrMult);
+            else if (higherClose < lastStopValue && lowerClose < lastStopValue)
+                // Both recent closes are below the previous stop: ratchet it down
+                newAtr = Math.Min(lastStopValue, higherClose + atrMult);
+            else if (higherClose > lastStopValue)
+                newAtr = higherClose - atrMult;
+            else if (higherClose < lastStopValue)
+                newAtr = higherClose + atrMult;
+
+            Result[index] = newAtr;
+
+            
+        }
+    }
+}
