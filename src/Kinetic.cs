@@ -32,6 +32,13 @@ public class Kinetic : Indicator
         IsOverlay = true;
     }
 
+    public Kinetic(ISeries<double> source, int atrPeriod, double atrMultiplier) : this()
+    {
+        Source = source;
+        AtrPeriod = atrPeriod;
+        ATRMultiplier = atrMultiplier;
+    }
+
     protected override void Initialize()
     {
         var maType = MovingAverageType.Simple;
