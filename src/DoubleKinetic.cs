@@ -45,6 +45,7 @@ public class DoubleKinetic : Indicator
 
     protected override void Initialize()
     {
+        Source ??= Bars.Close;
         _result = new Kinetic(Source, Period, Multiplier);
         _result2 = new Kinetic(Source, Period, Multiplier2);
         // The shading uses each line's own color at 0.2 opacity, so recoloring a plot recolors its
@@ -54,9 +55,9 @@ public class DoubleKinetic : Indicator
 
     protected override void Calculate(int index)
     {
-        var value = Bars.Close[index];
+        var value = Source[index];
         
-        // Until index reaches Period there is no full ATR window, so both lines sit on the close.
+        // Until index reaches Period there is no full ATR window, so both lines sit on the source.
         if (index < Period)
         {
             Result[index] = value;

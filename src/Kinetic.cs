@@ -43,28 +43,28 @@ public class Kinetic : Indicator
     {
         var maType = MovingAverageType.Simple;
         AvgTrRng = new AverageTrueRange(AtrPeriod, maType);
+        Source ??= Bars.Close;
     }
 
     protected override void Calculate(int index)
     {
-        var value = Bars.Close[index];
-        // Defaults to the close, so a close exactly equal to the last stop sets the stop to that
-        // close.
-        var newAtr = Bars.Close[index];
+        var value = Source[index];
+        // Defaults to the source, so a value exactly equal to the last stop sets the stop to it.
+        var newAtr = Source[index];
 
-        // The first AtrPeriod bars seed the stop with the close, which gives index - 1 a value
+        // The first AtrPeriod bars seed the stop with the source, which gives index - 1 a value
         // from the first calculated bar on.
         if (index < AtrPeriod)
             Result[index] = value;
         else
         {
             var atrMult = AvgTrRng[index] *  ATRMultiplier;
-            var higherClose = Bars.Close[index];
-            var lowerClose = Bars.Close[index - 1];
+            var higherClose = Source[index];
+            var lowerClose = Source[index - 1];
             var lastStopValue = Result[index - 1];
             
-            // The stop only ratchets while the current and previous closes stay on the same side
-            // of it. A cross resets it one ATR multiple away from the close, e.g. close 100, ATR
+            // The stop only ratchets while the current and previous values stay on the same side
+            // of it. A cross resets it one ATR multiple away from the value, e.g. value 100, ATR
             // 2, multiplier 1.5 gives 97 or 103.
             if (higherClose > lastStopValue && lowerClose > lastStopValue)
                 // Both recent closes are above the previous stop: ratchet it up

@@ -21,12 +21,12 @@ public class IndicatorTests
     private static readonly double[] Stops = [10, 11, 10, 11, 11, 12.5, 11.5, 10, 8];
 
     [Fact]
-    public void KineticTrailsTheClose()
+    public void KineticTrailsItsSource()
     {
-        var kinetic = new Kinetic { Bars = Bars(Closes), AtrPeriod = 2 };
+        var kinetic = new Kinetic(Bars(Closes).High, 2, 1) { Bars = Bars(Closes) };
 
-        Assert.Equal(8, kinetic[8]);
-        Assert.Equal(Stops, kinetic.Result.Values);
+        Assert.Equal(9, kinetic[8]);
+        Assert.Equal(Stops.Select(stop => stop + 1), kinetic.Result.Values);
     }
 
     [Fact]
