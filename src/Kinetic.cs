@@ -59,23 +59,22 @@ public class Kinetic : Indicator
         else
         {
             var atrMult = AvgTrRng[index] *  ATRMultiplier;
-            var higherClose = Source[index];
-            var lowerClose = Source[index - 1];
+            var previousValue = Source[index - 1];
             var lastStopValue = Result[index - 1];
             
             // The stop only ratchets while the current and previous values stay on the same side
             // of it. A cross resets it one ATR multiple away from the value, e.g. value 100, ATR
             // 2, multiplier 1.5 gives 97 or 103.
-            if (higherClose > lastStopValue && lowerClose > lastStopValue)
+            if (value > lastStopValue && previousValue > lastStopValue)
                 // Both recent closes are above the previous stop: ratchet it up
-                newAtr = Math.Max(lastStopValue, higherClose - atrMult);
-            else if (higherClose < lastStopValue && lowerClose < lastStopValue)
+                newAtr = Math.Max(lastStopValue, value - atrMult);
+            else if (value < lastStopValue && previousValue < lastStopValue)
                 // Both recent closes are below the previous stop: ratchet it down
-                newAtr = Math.Min(lastStopValue, higherClose + atrMult);
-            else if (higherClose > lastStopValue)
-                newAtr = higherClose - atrMult;
-            else if (higherClose < lastStopValue)
-                newAtr = higherClose + atrMult;
+                newAtr = Math.Min(lastStopValue, value + atrMult);
+            else if (value > lastStopValue)
+                newAtr = value - atrMult;
+            else if (value < lastStopValue)
+                newAtr = value + atrMult;
 
             Result[index] = newAtr;
 
