@@ -50,7 +50,7 @@ public class Kinetic : Indicator
     {
         var value = Source[index];
         // Defaults to the source, so a value exactly equal to the last stop sets the stop to it.
-        var newAtr = Source[index];
+        var newStop = Source[index];
 
         // The first AtrPeriod bars seed the stop with the source, which gives index - 1 a value
         // from the first calculated bar on.
@@ -67,16 +67,16 @@ public class Kinetic : Indicator
             // 2, multiplier 1.5 gives 97 or 103.
             if (value > lastStopValue && previousValue > lastStopValue)
                 // Both recent closes are above the previous stop: ratchet it up
-                newAtr = Math.Max(lastStopValue, value - atrMult);
+                newStop = Math.Max(lastStopValue, value - atrMult);
             else if (value < lastStopValue && previousValue < lastStopValue)
                 // Both recent closes are below the previous stop: ratchet it down
-                newAtr = Math.Min(lastStopValue, value + atrMult);
+                newStop = Math.Min(lastStopValue, value + atrMult);
             else if (value > lastStopValue)
-                newAtr = value - atrMult;
+                newStop = value - atrMult;
             else if (value < lastStopValue)
-                newAtr = value + atrMult;
+                newStop = value + atrMult;
 
-            Result[index] = newAtr;
+            Result[index] = newStop;
 
             
         }
