@@ -23,7 +23,7 @@ public class Kinetic : Indicator
     [Plot("Result")]
     public PlotSeries Result { get; set; } = new(Color.Black);
 
-    private AverageTrueRange AvgTrRng;
+    private AverageTrueRange _averageTrueRange;
 
     public Kinetic()
     {
@@ -42,7 +42,7 @@ public class Kinetic : Indicator
     protected override void Initialize()
     {
         var maType = MovingAverageType.Simple;
-        AvgTrRng = new AverageTrueRange(AtrPeriod, maType);
+        _averageTrueRange = new AverageTrueRange(AtrPeriod, maType);
         Source ??= Bars.Close;
     }
 
@@ -58,7 +58,7 @@ public class Kinetic : Indicator
             Result[index] = value;
         else
         {
-            var atrMult = AvgTrRng[index] *  ATRMultiplier;
+            var atrMult = _averageTrueRange[index] * ATRMultiplier;
             var previousValue = Source[index - 1];
             var lastStopValue = Result[index - 1];
             
