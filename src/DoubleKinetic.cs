@@ -33,8 +33,8 @@ public class DoubleKinetic : Indicator
     [Plot("myResult")]
     public PlotSeries myResult { get; set; } = new(Color.Green, LineStyle.Solid, 2);
     
-    private Kinetic _result;
-    private Kinetic _result2;
+    private Kinetic _kinetic;
+    private Kinetic _kinetic2;
     
     public DoubleKinetic()
     {
@@ -46,8 +46,8 @@ public class DoubleKinetic : Indicator
     protected override void Initialize()
     {
         Source ??= Bars.Close;
-        _result = new Kinetic(Source, Period, Multiplier);
-        _result2 = new Kinetic(Source, Period, Multiplier2);
+        _kinetic = new Kinetic(Source, Period, Multiplier);
+        _kinetic2 = new Kinetic(Source, Period, Multiplier2);
         // The shading uses each line's own color at 0.2 opacity, so recoloring a plot recolors its
         // side of the band.
         ShadeBetween(Result, myResult, Result.Color, myResult.Color, 0.2f);
@@ -66,7 +66,7 @@ public class DoubleKinetic : Indicator
         }
 
         // Reads each helper by bar index, so it must have been calculated up to this index.
-        Result[index] = _result[index];
-        myResult[index] = _result2[index];
+        Result[index] = _kinetic[index];
+        myResult[index] = _kinetic2[index];
     }
 }
